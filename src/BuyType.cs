@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of purchasable goods.
+/// </summary>
+public enum BuyType
+{
+    None, Battery, Slat, SavePoint
+}

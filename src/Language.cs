@@ -1,0 +1,7 @@
+/// <summary>
+/// Supported display languages.
+/// </summary>
+public enum Language
+{
+    English,Chinese,Japnese
+}
