@@ -25,9 +25,7 @@ public class RotateObject : MonoBehaviour
                         if (touch[i].phase == TouchPhase.Began)
                         {
                             isDown = true;
-                            // Stores a delta, not a position, yet the next frame subtracts
-                            // Input.mousePosition from it, so the first mobile step mixes the two.
-                            mousePos = touch[i].deltaPosition;
+                            mousePos = touch[i].position;
                         }
                         else if (touch[i].phase == TouchPhase.Ended)
                         {

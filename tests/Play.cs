@@ -30,11 +30,11 @@ public sealed class Play : IDisposable
     public static T Get<T>(string name) where T : Component => Host.Find(name).GetComponent<T>();
     public static GameObject Find(string name) => Host.Find(name);
 
-    /// <summary>From the menu through the intro into play, or through Continue on later runs.</summary>
+    /// <summary>From the menu through every intro page into play, or through Continue on later runs.</summary>
     public Play ToLevel()
     {
         if (Find("Continue").activeInHierarchy) Do("click Continue", "wait 0.5");
-        else Do("click NewGame", "click StartGame", "wait 0.5", "click StartGame", "wait 0.1");
+        else Do("click NewGame", "click StartGame", "wait 0.5", "click Next", "click Next", "click Next", "click StartGame", "wait 0.1");
         return this;
     }
 
