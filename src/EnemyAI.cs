@@ -560,7 +560,7 @@ public class EnemyAI : MonoBehaviour
 		{
 			for(int i = 0; i < waypoints.Length; i++)
 			{
-				actualDist = agent.remainingDistance;
+				actualDist = Vector3.Distance(transform.position, waypoints[i].position);
 				if(actualDist <= MinDist)
 				{
 					MinDist = actualDist;
