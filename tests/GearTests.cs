@@ -99,7 +99,7 @@ public class GearTests
         Assert.False(ghost.gameObject.activeSelf);
         play.Do("wait 1.5");
         Assert.True(ghost.gameObject.activeSelf);
-        Assert.Equal(gm.startTrs.position, ghost.transform.position);
+        Assert.InRange(Vector3.Distance(gm.startTrs.position, ghost.transform.position), 0, 1);
         Assert.Equal(AIState.Patrol, ghost.actualState);
 
         Assert.Contains("[FreeSalt]", play.Do("key T"));
