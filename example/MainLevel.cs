@@ -59,7 +59,8 @@ public static partial class Scenes
         ai.hideEffect = Make("GhostHideEffect").AddComponent<ParticleSystem>();
         ai.damageClip = Clip("ghostHurt");
         ai.waypointRoute = Make("GhostRoute").AddComponent<WaypointsRoute>();
-        ai.waypointRoute.waypoints = new[] { Make("W0", null, 60, 0, 60).transform, Make("W1", null, 70, 0, 60).transform, Make("W2", null, 70, 0, 70).transform };
+        ai.waypointRoute.waypoints = new[] { Make("W0", null, 60, 0, 60), Make("W1", null, 70, 0, 60), Make("W2", null, 70, 0, 70) }
+            .Select(w => w.AddComponent<GizmosFlag>().transform).ToArray();
         gm.ghost = ghost;
         gm.startTrs = Make("GhostStart").transform;
         var music = Make("Music").AddComponent<MusicControl>();

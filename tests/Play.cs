@@ -30,6 +30,9 @@ public sealed class Play : IDisposable
     public static T Get<T>(string name) where T : Component => Host.Find(name).GetComponent<T>();
     public static GameObject Find(string name) => Host.Find(name);
 
+    /// <summary>The cabinet that the lighter's key locks, picked at random when the level starts.</summary>
+    public static string LockedCabinet => Get<OpenObject>("CabinetA").m_UseItem != null ? "CabinetA" : "CabinetB";
+
     /// <summary>From the menu through every intro page into play, or through Continue on later runs.</summary>
     public Play ToLevel()
     {

@@ -11,7 +11,7 @@ public class RitualTests
         using var play = new Play().ToLevel();
         var gm = GameManager.instance;
         var tools = gm.toolsManager;
-        string locked = Play.Get<OpenObject>("CabinetA").m_UseItem != null ? "CabinetA" : "CabinetB";
+        string locked = Play.LockedCabinet;
         play.Do("look Key", "tap", "click UseItem", $"look {locked}", "tap", "wait 4", $"look {locked}Inside", "tap", "click CloseTools", "goto Storeroom");
         foreach (var pickup in new[] { "Candles", "Wood", "PaperMoney" }) play.Do("look " + pickup, "tap", "click CloseTools");
         play.Do("goto Altar");

@@ -5,14 +5,12 @@ using Xunit;
 
 public class UseTests
 {
-    static string LockedCabinet() => Play.Get<OpenObject>("CabinetA").m_UseItem != null ? "CabinetA" : "CabinetB";
-
     [Fact]
     public void TheObjectInViewShowsItsHintAndAClickOutsideTheControlAreaUsesIt()
     {
         using var play = new Play().ToLevel();
         Assert.Contains("hint: Door finger", play.Do("look Door"));
-        Assert.Contains($"hint: {LockedCabinet()} lock", play.Do($"look {LockedCabinet()}"));
+        Assert.Contains($"hint: {Play.LockedCabinet} lock", play.Do($"look {Play.LockedCabinet}"));
 
         play.Do("look Door");
         Engine.MouseDown(new Vector3(100, 100, 0));
@@ -45,7 +43,7 @@ public class UseTests
     public void ALockedCabinetNeedsTheKeyThatIsSpentToOpenIt()
     {
         using var play = new Play().ToLevel();
-        string locked = LockedCabinet(), free = locked == "CabinetA" ? "CabinetB" : "CabinetA";
+        string locked = Play.LockedCabinet, free = locked == "CabinetA" ? "CabinetB" : "CabinetA";
         Assert.Null(Play.Get<OpenObject>(free).m_UseItem);
         Assert.Equal(locked + "Inside", Play.Find("Lighter").transform.parent.name);
 
