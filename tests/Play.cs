@@ -41,5 +41,13 @@ public sealed class Play : IDisposable
         return this;
     }
 
+    /// <summary>Opens the locked cabinet with the key and takes the lighter that it holds into the toolbox.</summary>
+    public Play TakeLighter()
+    {
+        string locked = LockedCabinet;
+        Do("look Key", "tap", "click UseItem", $"look {locked}", "tap", "wait 4", $"look {locked}Inside", "tap", "click CloseTools");
+        return this;
+    }
+
     public void Dispose() => File.Delete(PrefsPath);
 }

@@ -11,8 +11,7 @@ public class RitualTests
         using var play = new Play().ToLevel();
         var gm = GameManager.instance;
         var tools = gm.toolsManager;
-        string locked = Play.LockedCabinet;
-        play.Do("look Key", "tap", "click UseItem", $"look {locked}", "tap", "wait 4", $"look {locked}Inside", "tap", "click CloseTools", "goto Storeroom");
+        play.TakeLighter().Do("goto Storeroom");
         foreach (var pickup in new[] { "Candles", "Wood", "PaperMoney" }) play.Do("look " + pickup, "tap", "click CloseTools");
         play.Do("goto Altar");
         string Place(string item, string slot) =>

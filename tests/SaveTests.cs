@@ -34,8 +34,7 @@ public class SaveTests
         var gm = GameManager.instance;
         var tools = gm.toolsManager;
         string locked = Play.LockedCabinet;
-        play.Do("look Key", "tap", "click UseItem", $"look {locked}", "tap", "wait 4", $"look {locked}Inside", "tap", "click CloseTools",
-            "look FlashlightPickup", "tap", "wait 1.1", "goto Storeroom", "look Candles", "tap", "click CloseTools",
+        play.TakeLighter().Do("look FlashlightPickup", "tap", "wait 1.1", "goto Storeroom", "look Candles", "tap", "click CloseTools",
             "look BatteryPickup", "tap", "wait 1.1", "look DetectorPickup", "tap", "wait 1.1", "look SaltPickup", "tap", "wait 5.5", "tap", "wait 1.1");
         tools.UseItem(Play.Get<ItemSpecifics>("Candles"));
         tools.UseItem(Play.Get<ItemSpecifics>("Candles"));
