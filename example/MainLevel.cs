@@ -143,7 +143,7 @@ public static partial class Scenes
         flashlight.flashLight.AddComponent<Light>();
         flashlight.lightDisplay = Ui("FlashlightDisplay", main, false);
         flashlight.progressSlider = Picture("FlashlightPower", flashlight.lightDisplay);
-        flashlight.switchToggle = Switch("FlashlightSwitch", main, false, false);
+        flashlight.switchToggle = Switch("FlashlightSwitch", flashlight.lightDisplay, false);
         flashlight.batteyDisplay = Ui("BatteryDisplay", main, false);
         flashlight.batteryNumberText = Ui("BatteryCount", flashlight.batteyDisplay).AddComponent<Text>();
         flashlight.flashLightAnimator = Ui("FlashlightPickupAnim", hud, false).AddComponent<Animator>();

@@ -112,9 +112,9 @@ public static partial class Scenes
         return button;
     }
 
-    static Toggle Switch(string name, GameObject parent, bool on, bool active = true)
+    static Toggle Switch(string name, GameObject parent, bool on)
     {
-        var toggle = Ui(name, parent, active).AddComponent<Toggle>();
+        var toggle = Ui(name, parent).AddComponent<Toggle>();
         toggle.isOn = on;
         return toggle;
     }

@@ -644,6 +644,7 @@ public class GameManager : MonoBehaviour
         toolsManager.m_FlashLight.CheckLight(true);
         mainPanel.SetActive(true);
         controlPanel.SetActive(true);
+        enemyAi.doNotAttackPlayer = false;
 
         playerIsHide = false;
     }

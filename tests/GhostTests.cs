@@ -154,5 +154,9 @@ public class GhostTests
         Assert.Equal(Play.Find("HideExit").transform.position, gm.player.transform.position);
         Assert.Contains("[Tools]", screen);
         Assert.True(gm.toolsManager.m_FlashLight.flashLight.activeSelf);
+
+        gm.SetGhostPosition(gm.player.transform.position + new Vector3(0, 0, 8));
+        play.Do("wait 0.03");
+        Assert.Equal(AIState.ChasingPlayer, gm.enemyAi.actualState);
     }
 }

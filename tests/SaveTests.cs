@@ -67,5 +67,8 @@ public class SaveTests
         Assert.Contains("SaltCount: 1", screen);
         Assert.Contains("[DetectorSwitch: on]", screen);
         Assert.True(tools.m_DianChiBo.isOpen);
+        Assert.Contains("[FlashlightSwitch: off]", screen);
+        play.Do("click FlashlightSwitch");
+        Assert.True(Play.Find("FlashlightBeam").activeSelf);
     }
 }
