@@ -46,6 +46,11 @@ public class LightTwinkle : MonoBehaviour
     {
         if (isTrigger)
         {
+            // The looping twinkle sound plays while the light flickers.
+            if (!audioSource.isPlaying)
+            {
+                audioSource.Play();
+            }
             // A new value comes every frequency seconds, limited by frame rate. A frequency of 0.1
             // gives at most about 10 changes per second.
             if (lastFlashTime + frequency <= Time.time)
@@ -54,6 +59,10 @@ public class LightTwinkle : MonoBehaviour
                 float intensity = Random.Range(minIntensity, maxIntensity);
                 this.m_Light.intensity = intensity;
             }
+        }
+        else if (audioSource.isPlaying)
+        {
+            audioSource.Stop();
         }
     }
 

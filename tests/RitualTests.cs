@@ -77,11 +77,15 @@ public class RitualTests
         Assert.True(Watch(play, Play.Get<Light>("LampNormal"), 1).Distinct().Count() > 3);
 
         var lamp = Play.Get<Light>("LampPlayer");
+        var buzz = lamp.GetComponent<AudioSource>();
         Assert.Single(Watch(play, lamp, 1).Distinct());
+        Assert.False(buzz.isPlaying);
         play.Do("goto Storeroom");
         Assert.True(Watch(play, lamp, 1).Distinct().Count() > 3);
+        Assert.True(buzz.isPlaying);
         play.Do("goto Hall", "wait 0.1");
         Assert.Single(Watch(play, lamp, 1).Distinct());
+        Assert.False(buzz.isPlaying);
         GameManager.instance.SetGhostPosition(Play.Find("LampGhost").transform.position);
         Assert.True(Watch(play, Play.Get<Light>("LampGhost"), 1).Distinct().Count() > 3);
 
