@@ -108,13 +108,13 @@ public class PlayerControl : MonoBehaviour
             float angle = Vector3.Angle(dirToEnemy, transform.forward);
             if (Time.time >= lastFireTimer + attackRate)
             {
+                lastFireTimer = Time.time;
                 GameManager.instance.toolsManager.m_Salt.saltNumber--;
                 GameManager.instance.toolsManager.m_Salt.saltNumberText.text = GameManager.instance.toolsManager.m_Salt.saltNumber + "";
                 AudioSource.PlayClipAtPoint(GameManager.instance.slatClip, this.transform.position);
                 slatEffect.Play();
                 if (angle < attackAngle && playerIsVisible && Vector3.Distance(transform.position, ghost.transform.position) < attackDistance)
                 {
-                    lastFireTimer = Time.time;
                     enemyAi.ApplyDamage(damageValue);
                     enemyAi.isHorror = false;
 

@@ -75,17 +75,20 @@ public class GearTests
 
         gm.SetGhostPosition(new Vector3(0, 0, -2));
         Assert.Contains("sounds: ghostShow, saltThrow", play.Do("key T"));
+        Assert.DoesNotContain("saltThrow", play.Do("key T"));
         Assert.Equal(3, salt.saltNumber);
+        play.Do("wait 1");
         gm.SetGhostPosition(new Vector3(0, 0, 3));
         play.Do("key T");
         player.position = new Vector3(-1.5f, 0, 0);
-        play.Do("look Door");
+        play.Do("wait 1", "look Door");
         gm.SetGhostPosition(new Vector3(-3.8f, 0, 0));
         play.Do("key T");
         Assert.Equal(1, salt.saltNumber);
         Assert.Equal(100, ghost.Health);
         Assert.False(ghost.isHide);
 
+        play.Do("wait 1");
         player.position = Vector3.zero;
         player.rotation = Quaternion.identity;
         gm.SetGhostPosition(new Vector3(0, 0, 2));
