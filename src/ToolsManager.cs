@@ -87,8 +87,8 @@ public class ToolsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Set by PickItem for the animated pickups; it stays true until one of the Pick* checks sees
-    /// its animation finish.
+    /// Set by PickItem for the animated pickups; it stays true while any pickup animation is still
+    /// shown.
     /// </summary>
     private bool isPlayAnimator;
 
@@ -100,6 +100,8 @@ public class ToolsManager : MonoBehaviour
             PickSensors();
             PickFlashLight();
             PickSlat();
+            isPlayAnimator = m_FlashLight.batteryAnimator.gameObject.activeSelf || m_DianChiBo.animator.gameObject.activeSelf
+                || m_FlashLight.flashLightAnimator.gameObject.activeSelf || m_Salt.animator.gameObject.activeSelf;
         }
     }
 
@@ -143,8 +145,7 @@ public class ToolsManager : MonoBehaviour
                 }
                 //结束动画
                 m_FlashLight.batteryAnimator.gameObject.SetActive(false);
-                // Cleared here, so if two pickup animations overlap the other one is finished only
-                // once a later pickup sets the flag again.
+                // Update sets the flag again while another pickup animation is still shown.
                 isPlayAnimator = false;
             }
         }

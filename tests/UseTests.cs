@@ -87,12 +87,11 @@ public class UseTests
         var tools = GameManager.instance.toolsManager;
         play.Do("look FlashlightPickup", "tap");
         Assert.False(tools.m_FlashLight.flashLight.activeSelf);
-        play.Do("wait 1.1");
+        // The battery's animation starts while the flashlight's still runs.
+        play.Do("goto Storeroom", "look BatteryPickup", "tap", "wait 1.1");
         Assert.True(tools.m_FlashLight.flashLight.activeSelf);
         Assert.True(tools.m_FlashLight.switchToggle.isOn);
         Assert.InRange(tools.m_FlashLight.power, 98, 100);
-
-        play.Do("goto Storeroom", "look BatteryPickup", "tap", "wait 1.1");
         Assert.Equal("BatteryCount: 1", play.Do("wait 0.1").Split('\n').Single(l => l.StartsWith("BatteryCount")));
 
         play.Do("look DetectorPickup", "tap", "wait 1.1");
