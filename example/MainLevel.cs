@@ -61,7 +61,6 @@ public static partial class Scenes
         ai.waypointRoute = Make("GhostRoute").AddComponent<WaypointsRoute>();
         ai.waypointRoute.waypoints = new[] { Make("W0", null, 60, 0, 60), Make("W1", null, 70, 0, 60), Make("W2", null, 70, 0, 70) }
             .Select(w => w.AddComponent<GizmosFlag>().transform).ToArray();
-        gm.ghost = ghost;
         gm.startTrs = Make("GhostStart").transform;
         var music = Make("Music").AddComponent<MusicControl>();
         music.audioSource = music.gameObject.AddComponent<AudioSource>();
@@ -165,13 +164,14 @@ public static partial class Scenes
         salt.animator = Ui("SaltPickupAnim", hud, false).AddComponent<Animator>();
         salt.tips = Words("SaltTips", texts, "Salt hurts ghosts. Touch it again to take it.", "盐能伤害鬼魂。再碰一次就能拿走。", "塩は幽霊を傷つける。もう一度触れて取ろう。");
 
-        // Pickups. The lighter comes before the cabinets, so that it locks one before they start.
+        // Pickups. The cabinets start before the lighter that locks one of them.
+        var cabinets = new[] { Cabinet("CabinetA", -1.5f), Cabinet("CabinetB", 1.5f) };
         var lockTips = Words("LockTips", texts, "It's locked. A key must open it.", "锁住了，需要钥匙。", "鍵がかかっている。");
         var key = Pickup("Key", ItemType.Key, "01_Key", 0, 0.9f, -2.5f, tools);
         var lighter = Pickup("Lighter", ItemType.Key, "10_DaHuoJi", 0, 0, 0, tools);
         lighter.m_UseItem = key.GetComponent<ItemSpecifics>();
         lighter.lockTips = lockTips;
-        lighter.openObject = new[] { Cabinet("CabinetA", -1.5f), Cabinet("CabinetB", 1.5f) };
+        lighter.openObject = cabinets;
         Pickup("FlashlightPickup", ItemType.FlashLight, "02_Flashlight", 2, 1, -2.5f, tools);
         Pickup("BatteryPickup", ItemType.Battery, "04_Battery", -2, 1, 12, tools);
         Pickup("SaltPickup", ItemType.Slat, "05_Salt", 2, 1, 12, tools);

@@ -155,9 +155,9 @@ public class GameManager : MonoBehaviour
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        // Reads the ghost field before it is reassigned by tag below, so it relies on the ghost
-        // assigned in the Inspector being present.
-        startTrs.position = ghost.transform.position;
+        // The ghost field is assigned by tag only below, so the start point finds the ghost by tag
+        // too.
+        startTrs.position = GameObject.FindGameObjectWithTag("Enemy").transform.position;
 
         //将场景玩家资源存到Player中
         player = GameObject.FindGameObjectWithTag("Player");
@@ -276,6 +276,8 @@ public class GameManager : MonoBehaviour
         dialogPanel.SetActive(false);
         startGameButton.SetActive(false);
         printMachine.isContinuity = false;
+        // Intro pages not yet shown are dropped, so later dialogs type their own words.
+        printMachine.wordList.Clear();
         printMachine.gameObject.SetActive(false);
         startMoive.gameObject.SetActive(false);
         mainPanel.SetActive(true);
@@ -649,15 +651,20 @@ public class GameManager : MonoBehaviour
         playerIsHide = false;
     }
 
+    private Coroutine interTips;
+
     public void ShowInterTips(string s)
     {
-        StartCoroutine(WaitInter(s));
+        // A newer tip stops the earlier one's wait, so that cannot clear it before its 3 seconds.
+        if (interTips != null)
+        {
+            StopCoroutine(interTips);
+        }
+        interTips = StartCoroutine(WaitInter(s));
     }
 
     private IEnumerator WaitInter(string s)
     {
-        // Each call starts a new coroutine; an earlier one can clear the text of a later tip
-        // before its 3 seconds are up.
         interTipsText.text = s.ToString();
         yield return new WaitForSeconds(3.0f);
         interTipsText.text = string.Empty;

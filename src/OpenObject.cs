@@ -66,13 +66,14 @@ public class OpenObject : MonoBehaviour
     /// </summary>
     public void SetUseItem(ItemSpecifics item)
     {
-        // Called from PickItem.Start, which may run before or after this Start, so the texture is
-        // set here as well.
+        // Called from PickItem.Start, which may run before or after this Start, so the texture, the
+        // saved open state and the save handler are seen to here as well.
         fingerObject.SetActive(false);
-        if (item != null)
+        if (item != null && PlayerPrefs.GetInt(gameObject.name) != 1)
         {
             fingerObject.GetComponent<MeshRenderer>().material.mainTexture = GameManager.instance.lockTexture;
             m_UseItem = item;
+            GameManager.instance.saveDataDele += SaveData;
         }
         else
         {

@@ -21,6 +21,7 @@ public class LevelStartTests
         Assert.True(ghost.enabled && ghost.agent.enabled);
         Assert.Equal(GameStatus.Play, GameManager.instance.gameStatus);
         Assert.Equal(1, PlayerPrefs.GetInt("FirstLoad"));
+        Assert.Contains("DialogText: Salt hurts ghosts.", play.Do("goto Storeroom", "look SaltPickup", "tap", "wait 3"));
     }
 
     [Fact]

@@ -71,4 +71,20 @@ public class SaveTests
         play.Do("click FlashlightSwitch");
         Assert.True(Play.Find("FlashlightBeam").activeSelf);
     }
+
+    [Fact]
+    public void ALockSavedOpenStaysOpenAfterALoadWhereverTheLighterLands()
+    {
+        using var play = new Play().ToLevel();
+        string opened = Play.LockedCabinet;
+        play.Do("look Key", "tap", "click UseItem", $"look {opened}", "tap", "wait 4", "look SavePoint0");
+        Vungle.CompleteNextView();
+        play.Do("tap");
+        Assert.Equal(1, PlayerPrefs.GetInt(opened));
+        for (int i = 0; i < 8; i++)
+        {
+            play.Restart().ToLevel();
+            Assert.Null(Play.Get<OpenObject>(opened).m_UseItem);
+        }
+    }
 }
