@@ -48,11 +48,12 @@ public class DianChiBo : MonoBehaviour
 
         toggle.onValueChanged.AddListener(OpenDianChiBo);
 
-        // Once owned, the saved state is restored and SaveData is never subscribed in this
-        // session, so on and save are not written again.
+        // Once owned, the saved state is restored; SaveData is subscribed either way, so a later
+        // switch of the detector is saved too.
         if (save == 1)
         {
             OpenTheDianChiBo();
+            GameManager.instance.saveDataDele += SaveData;
 
             if (on == 1)
             {

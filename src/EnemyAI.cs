@@ -47,7 +47,7 @@ public class EnemyAI : MonoBehaviour
 	
 	private int actualWaypoint;
 	
-	private Transform[] waypoints;
+	private Transform[] waypoints = new Transform[0];
 	
 	private bool inverseDirection, waiting;
 	
@@ -142,8 +142,7 @@ public class EnemyAI : MonoBehaviour
 		Health -= damage;
 		
 		
-		// When invincible, health only decides when the ghost hides. When not invincible, Die runs
-		// on every hit, whatever Health remains.
+		// At no health an invincible ghost hides and any other dies.
 		if(invincible)
 		{
 			if(Health <= 0)
@@ -151,7 +150,7 @@ public class EnemyAI : MonoBehaviour
 				GhostHide ();
 			}
 		}
-		else
+		else if(Health <= 0)
 		{
 			Die();
 		}
@@ -492,7 +491,7 @@ public class EnemyAI : MonoBehaviour
 				else
 				{
 					inverseDirection = true;
-					actualWaypoint --;
+					actualWaypoint = Mathf.Max(actualWaypoint - 1, 0);
 				}
 			}
 			else if(inverseDirection)
@@ -504,7 +503,7 @@ public class EnemyAI : MonoBehaviour
 				else
 				{
 					inverseDirection = false;
-					actualWaypoint ++;
+					actualWaypoint = Mathf.Min(actualWaypoint + 1, waypoints.Length - 1);
 				}
 			}
 		}

@@ -45,8 +45,8 @@ public class SavePointPaper : MonoBehaviour
         if (canSave)
         {
             canSave = false;
-            // Sound plays at the previous save point before saveIndex is updated.
-            AudioSource.PlayClipAtPoint(saveClip, savePointList[saveIndex].transform.position);
+            // Sound plays at the save point being used.
+            AudioSource.PlayClipAtPoint(saveClip, savePointList[index].transform.position);
             saveIndex = index;
             savePointList[saveIndex].GetComponent<SavePoint>().animator.SetTrigger("isPlay");
 
