@@ -101,7 +101,7 @@ public class EnemyAI : MonoBehaviour
 			enemyAnimator.applyRootMotion = true;
 		}
 		// This ends by setting an agent destination, so patrol has a goal before the first Update.
-		GetCLoserWaypoint();
+		GetCloserWaypoint();
 	}
 	
 	public void SetWaypoints()
@@ -305,7 +305,7 @@ public class EnemyAI : MonoBehaviour
 					}	
 					else
 					{
-						// The timer check starts the wait only once per waypoint. ChangeWaytpoint
+						// The timer check starts the wait only once per waypoint. ChangeWaypoint
 						// resets the timer.
 						if(!waiting && waitTimer < actualTimeToWait)
 						{
@@ -322,7 +322,7 @@ public class EnemyAI : MonoBehaviour
 						}
 						else
 						{
-							ChangeWaytpoint();
+							ChangeWaypoint();
 						}
 					}
 				}
@@ -464,7 +464,7 @@ public class EnemyAI : MonoBehaviour
 		}
 	}
 	
-	void ChangeWaytpoint()
+	void ChangeWaypoint()
 	{
 		waiting = false;
 		
@@ -545,7 +545,7 @@ public class EnemyAI : MonoBehaviour
 		transform.rotation = Quaternion.Slerp(transform.rotation, wantedRot, rotationSpeed);
 	}
 	
-	public void GetCLoserWaypoint()
+	public void GetCloserWaypoint()
 	{
 		int cIndex = 0;
 		
@@ -572,7 +572,7 @@ public class EnemyAI : MonoBehaviour
 			if(DirectToWaypoint)
 			{
 				// This advances from the chosen index, so patrol starts at the waypoint after it.
-				ChangeWaytpoint();
+				ChangeWaypoint();
 			}
 			else
 			{

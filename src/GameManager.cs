@@ -181,8 +181,8 @@ public class GameManager : MonoBehaviour
         {
             // Intro lines are stored as one localised string with '/' between lines; each piece
             // becomes one typewriter page.
-            string[] sss = startMoiveDialog.word.Split('/');
-            foreach (var item in sss)
+            string[] pages = startMoiveDialog.word.Split('/');
+            foreach (var item in pages)
             {
                 printMachine.wordList.Add(item);
             }

@@ -15,7 +15,7 @@ public class GhostTwinkle : MonoBehaviour {
 	public float maxFrequency = 1f;
 	public float minFrequency = 0.5f;
 
-	float twinkLeLastTime;
+	float twinkleLastTime;
 	float lastTime;
 	EnemyAI enemyAi;
 
@@ -37,8 +37,8 @@ public class GhostTwinkle : MonoBehaviour {
 		if (canTwinkle) {
 			// The outer timer switches flicker phases every 2–5 s. The inner timer toggles
 			// visibility every 0.5–1 s.
-			if (twinkLeLastTime + twinkleFrequency <= Time.time) {
-				twinkLeLastTime = Time.time;
+			if (twinkleLastTime + twinkleFrequency <= Time.time) {
+				twinkleLastTime = Time.time;
 				twinkleFrequency = Random.Range (minTwinkleFrequency, maxTwinkleFrequency);
 				isTwinkle = !isTwinkle;
 				lastTime = Time.time;

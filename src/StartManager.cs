@@ -70,8 +70,8 @@ public class StartManager : MonoBehaviour
             moiveObject.SetActive(true);
             printMachine.isContinuity = true;
             // Same '/' split format as the intro in GameManager.
-            string[] sss = dialogLocal.word.Split('/');
-            foreach (var item in sss)
+            string[] pages = dialogLocal.word.Split('/');
+            foreach (var item in pages)
             {
                 printMachine.wordList.Add(item);
             }

@@ -61,26 +61,26 @@ public class ToolsManager : MonoBehaviour
 
         // The saved string ends with a trailing comma, so "A,B," splits into {"A","B",""}; an
         // empty or missing key gives {""}.
-        string[] s = toolsNames.Split(',');
+        string[] names = toolsNames.Split(',');
 
         string toolsCounts = PlayerPrefs.GetString("ToolsCount");
 
-        string[] ss = toolsCounts.Split(',');
+        string[] counts = toolsCounts.Split(',');
 
         // Length - 1 skips the empty entry after the last comma; with no save the loop runs zero
         // times.
-        for (int i = 0; i < s.Length - 1; i++)
+        for (int i = 0; i < names.Length - 1; i++)
         {
             for (int j = 0; j < itemSpecificsList.Length; j++)
             {
-                if (s[i] == itemSpecificsList[j].m_ItemName)
+                if (names[i] == itemSpecificsList[j].m_ItemName)
                 {
                     //获取相同道具的index
                     itemList.Add(itemSpecificsList[j]);
                     // The count is written onto the shared itemSpecificsList entry itself, not a
                     // copy, and int.Parse throws if the counts string has fewer or non-numeric
                     // entries.
-                    itemList[itemList.Count - 1].m_Count = int.Parse(ss[i]);
+                    itemList[itemList.Count - 1].m_Count = int.Parse(counts[i]);
                 }
             }
         }

@@ -38,10 +38,10 @@ public class GhostTests
         using var play = new Play().ToLevel();
         var ghost = GameManager.instance.enemyAi;
         ghost.transform.position = Play.Find("W1").transform.position;
-        ghost.GetCLoserWaypoint();
+        ghost.GetCloserWaypoint();
         Assert.Equal(2, Nearest(ghost.agent.destination));
         ghost.transform.position = Play.Find("W0").transform.position + new Vector3(1, 0, 0);
-        ghost.GetCLoserWaypoint();
+        ghost.GetCloserWaypoint();
         Assert.Equal(1, Nearest(ghost.agent.destination));
     }
 
