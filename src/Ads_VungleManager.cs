@@ -40,9 +40,7 @@ public class Ads_VungleManager : MonoBehaviour
     void InitSDK()
     {
         DebugLog("Initializing the Vungle SDK");
-        string appId = playID;
-
-        Vungle.init(appId);
+        Vungle.init(playID);
 
         InitializeEventHandlers();
     }
@@ -118,8 +116,6 @@ public class Ads_VungleManager : MonoBehaviour
         }
         else
         {
-            var options = new Dictionary<string, object>();
-            options["orientation"] = true;
             Vungle.playAd(placementIdList[1]);
         }
     }

@@ -147,7 +147,7 @@ public class BurnGhost : MonoBehaviour
         yield return new WaitForSeconds(5);
         GameManager.instance.playerControl.m_CanMove = false;
         GameManager.instance.controlPanel.SetActive(false);
-        endMoive.gameObject.SetActive(true);
+        endMoive.SetActive(true);
     }
 
 

@@ -165,16 +165,12 @@ public class DianChiBo : MonoBehaviour
         if (isOpen)
         {
             on = 1;
-            Vector3 e = new Vector3(0, 0, -60);
-            Quaternion r = Quaternion.Euler(e);
-            toggle.targetGraphic.GetComponent<RectTransform>().rotation = r;
+            toggle.targetGraphic.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, -60);
         }
         else
         {
             on = 0;
-            Vector3 e = new Vector3(0, 0, 0);
-            Quaternion r = Quaternion.Euler(e);
-            toggle.targetGraphic.GetComponent<RectTransform>().rotation = r;
+            toggle.targetGraphic.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 0, 0);
             //计算数字
             numberText.text = 0.ToString("D4");
             //设置动画播放速度

@@ -94,7 +94,7 @@ public class EnemyAI : MonoBehaviour
 		}
 		if(waypoints.Length > 0)
 		{
-			finalGoal = waypoints[0].transform.position;
+			finalGoal = waypoints[0].position;
 		}
 		if(useRootmotion)
 		{
@@ -509,7 +509,7 @@ public class EnemyAI : MonoBehaviour
 		}
 		waitTimer = 0;
 		SetTimeToWait();
-		SetWaypoint(waypoints[actualWaypoint].transform.position);
+		SetWaypoint(waypoints[actualWaypoint].position);
 	}
 	
 	public void SetWaypoint(Vector3 Pos)
@@ -532,7 +532,7 @@ public class EnemyAI : MonoBehaviour
 		{
 			agent.destination = goal;
 			agent.speed = speed;
-			enemyAnimator.SetFloat("Speed", (speed), 0.25f, Time.deltaTime);
+			enemyAnimator.SetFloat("Speed", speed, 0.25f, Time.deltaTime);
 		}
 	}
 	
@@ -547,8 +547,6 @@ public class EnemyAI : MonoBehaviour
 	
 	public void GetCloserWaypoint()
 	{
-		int cIndex = 0;
-		
 		float MinDist = 999;
 		
 		float actualDist = 0;
@@ -563,10 +561,9 @@ public class EnemyAI : MonoBehaviour
 				if(actualDist <= MinDist)
 				{
 					MinDist = actualDist;
-					actualWaypoint = cIndex;
+					actualWaypoint = i;
 					DirectToWaypoint = true;
 				}
-				cIndex++;
 			}
 			
 			if(DirectToWaypoint)

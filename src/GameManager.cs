@@ -192,7 +192,7 @@ public class GameManager : MonoBehaviour
             enemyAi.agent.enabled = false;
             enemyAi.enabled = false;
             enemyAi.GetComponent<Rigidbody>().isKinematic = true;
-            startMoive.gameObject.SetActive(true);
+            startMoive.SetActive(true);
             printMachine.isContinuity = true;
         }
         else
@@ -202,7 +202,7 @@ public class GameManager : MonoBehaviour
             startGameButton.SetActive(false);
             printMachine.isContinuity = false;
             printMachine.gameObject.SetActive(false);
-            startMoive.gameObject.SetActive(false);
+            startMoive.SetActive(false);
             mainPanel.SetActive(true);
             controlPanel.SetActive(true);
 
@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour
         // Intro pages not yet shown are dropped, so later dialogs type their own words.
         printMachine.wordList.Clear();
         printMachine.gameObject.SetActive(false);
-        startMoive.gameObject.SetActive(false);
+        startMoive.SetActive(false);
         mainPanel.SetActive(true);
         controlPanel.SetActive(true);
 
@@ -587,7 +587,7 @@ public class GameManager : MonoBehaviour
     {
         // The agent is disabled while moving the transform so the NavMeshAgent does not pull the
         // ghost back to its old position.
-        ghost.gameObject.SetActive(true);
+        ghost.SetActive(true);
         enemyAi.isHide = false;
         enemyAi.agent.enabled = false;
         ghost.transform.position = pos;
@@ -641,7 +641,6 @@ public class GameManager : MonoBehaviour
         player.transform.position = hideBox.exitTrs.position;
         player.transform.rotation = hideBox.exitTrs.rotation;
         playerControl.m_CanMove = true;
-        hideBox = hideBox.GetComponent<HideBox>();
         exitBoxButton.gameObject.SetActive(false);
         toolsManager.m_FlashLight.CheckLight(true);
         mainPanel.SetActive(true);
@@ -665,7 +664,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator WaitInter(string s)
     {
-        interTipsText.text = s.ToString();
+        interTipsText.text = s;
         yield return new WaitForSeconds(3.0f);
         interTipsText.text = string.Empty;
     }

@@ -39,13 +39,13 @@ public class Horror_TV : MonoBehaviour
         GameManager.instance.cameraAnimation.transform.position = GameManager.instance.cameraMain.transform.position;
         GameManager.instance.cameraAnimation.transform.LookAt(render.transform);
         GameManager.instance.ShowDialog(tips.word, tvLight.transform.position);
-        tvLight.gameObject.SetActive(true);
+        tvLight.SetActive(true);
         audioSource.Play();
         render.material = flashMat;
         yield return new WaitForSeconds(5);
         render.material = tvOrigionMat;
         audioSource.Stop();
-        tvLight.gameObject.SetActive(false);
+        tvLight.SetActive(false);
         // This runs after the flash ends, so the end text follows the scare.
         GameManager.instance.printMachine.word = endTips.word;
         GameManager.instance.touchPad.activated = true;

@@ -113,7 +113,7 @@ public class PlayerControl : MonoBehaviour
                 GameManager.instance.toolsManager.m_Salt.saltNumberText.text = GameManager.instance.toolsManager.m_Salt.saltNumber + "";
                 AudioSource.PlayClipAtPoint(GameManager.instance.slatClip, this.transform.position);
                 slatEffect.Play();
-                if (angle < attackAngle && playerIsVisible && Vector3.Distance(transform.position, ghost.transform.position) < attackDistance)
+                if (angle < attackAngle && playerIsVisible && Vector3.Distance(transform.position, ghost.position) < attackDistance)
                 {
                     enemyAi.ApplyDamage(damageValue);
                     enemyAi.isHorror = false;
@@ -158,7 +158,7 @@ public class PlayerControl : MonoBehaviour
         // deadTrs first faces the ghost's head, then rolls 270 degrees about its own z axis to
         // tilt the fallen view.
         Vector3 angle = new Vector3(0, 0, 270);
-        deadTrs.transform.rotation = deadTrs.transform.rotation * Quaternion.Euler(angle);
+        deadTrs.rotation = deadTrs.rotation * Quaternion.Euler(angle);
         GameManager.instance.gameStatus = GameStatus.Dead;
 
         m_AudioSource.PlayOneShot(deadClip);
@@ -180,7 +180,7 @@ public class PlayerControl : MonoBehaviour
     private void PlayerVisibilityRay()
     {
         RaycastHit hitinfo;
-        if (Physics.Linecast(this.transform.position + new Vector3(0, 1.6f, 0), ghost.transform.position + new Vector3(0, 1.6f, 0), out hitinfo))
+        if (Physics.Linecast(this.transform.position + new Vector3(0, 1.6f, 0), ghost.position + new Vector3(0, 1.6f, 0), out hitinfo))
         {
             Debug.DrawLine(this.transform.position + new Vector3(0, 1.6f, 0), hitinfo.point);
             if (hitinfo.collider.tag == "Enemy")

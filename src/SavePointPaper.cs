@@ -48,7 +48,7 @@ public class SavePointPaper : MonoBehaviour
             // Sound plays at the save point being used.
             AudioSource.PlayClipAtPoint(saveClip, savePointList[index].transform.position);
             saveIndex = index;
-            savePointList[saveIndex].GetComponent<SavePoint>().animator.SetTrigger("isPlay");
+            savePointList[saveIndex].animator.SetTrigger("isPlay");
 
             // Invokes every registered SaveData, including this one with the new index; throws if
             // nothing is registered.

@@ -138,7 +138,7 @@ public class ToolsManager : MonoBehaviour
                         m_FlashLight.power = m_FlashLight.maxPower;
                         m_FlashLight.CheckLight(true);
                     }
-                    if (m_FlashLight.switchToggle.GetComponent<Toggle>().isOn)
+                    if (m_FlashLight.switchToggle.isOn)
                     {
                         m_FlashLight.flashLight.SetActive(true);
                     }
@@ -183,7 +183,7 @@ public class ToolsManager : MonoBehaviour
                 // CheckLight through its listener.
                 m_FlashLight.power = m_FlashLight.maxPower;
                 m_FlashLight.lightDisplay.SetActive(true);
-                m_FlashLight.switchToggle.GetComponent<Toggle>().isOn = true;
+                m_FlashLight.switchToggle.isOn = true;
                 m_FlashLight.save = 1;
                 isPlayAnimator = false;
             }
