@@ -91,7 +91,7 @@ public class DianChiBo : MonoBehaviour
                 if (distance < maxDistance)
                 {
                     //计算数字
-                    numberText.text = ((int)((1 - distance / maxDistance) * 1000)).ToString("D4");
+                    numberText.text = ((int)((1 - distance / maxDistance) * maxPower)).ToString("D4");
                     //设置动画播放速度
                     shineAnimator.SetBool("isPlay", true);
                     shineAnimator.speed = (1 - distance / maxDistance) * 2;

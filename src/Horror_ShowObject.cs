@@ -53,7 +53,7 @@ public class Horror_ShowObject : MonoBehaviour
         yield return new WaitForSeconds(2);
 
         GameManager.instance.SetGhostPosition(locationTrs.position);
-        yield return new WaitForSeconds(3);
+        yield return new WaitForSeconds(waitTime);
 
         GameManager.instance.enemyAi.stopMove = false;
         GameManager.instance.enemyAi.actualState = AIState.Patrol;

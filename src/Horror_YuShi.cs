@@ -38,7 +38,7 @@ public class Horror_YuShi : MonoBehaviour {
         GameManager.instance.cameraAnimation.transform.LookAt(ghost.transform);
         animator.SetTrigger("isPlay");
         AudioSource.PlayClipAtPoint(yuLianClip, this.transform.position);
-        yield return new WaitForSeconds(5);
+        yield return new WaitForSeconds(waitTime);
         // This is the ghost field of this script, not the EnemyAI object.
         ghost.SetActive(false);
         GameManager.instance.touchPad.activated = true;

@@ -25,9 +25,8 @@ public class UnLockDoorRotate : MonoBehaviour
         if (isOpenning)
         {
             Quaternion r = Quaternion.Euler(0, angleTemp, 0);
-            // Eases a fixed fraction of the remaining angle each step, so it slows near the end;
-            // the speed field is not used here.
-            transform.localRotation = Quaternion.Lerp(transform.localRotation, r, Time.deltaTime * 2);
+            // Eases a fixed fraction of the remaining angle each step, so it slows near the end.
+            transform.localRotation = Quaternion.Lerp(transform.localRotation, r, Time.deltaTime * speed);
             if (Quaternion.Angle(transform.localRotation, r) < 0.01f)
             {
                 isOpenning = false;
