@@ -96,19 +96,19 @@ public class DianChiBo : MonoBehaviour
                     shineAnimator.SetBool("isPlay", true);
                     shineAnimator.speed = (1 - distance / maxDistance) * 2;
                     //播放自动台声音
-                    float p = 3 - distance / maxDistance * 3;
+                    float pitch = 3 - distance / maxDistance * 3;
 
-                    if (p >= 3)
+                    if (pitch >= 3)
                     {
-                        p = 3;
+                        pitch = 3;
                     }
 
-                    if (p <= 1)
+                    if (pitch <= 1)
                     {
-                        p = 1;
+                        pitch = 1;
                     }
 
-                    audioSource.pitch = p;
+                    audioSource.pitch = pitch;
 
                     if (!audioSource.isPlaying)
                     {
