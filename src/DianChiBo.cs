@@ -50,10 +50,10 @@ public class DianChiBo : MonoBehaviour
 
         // Once owned, the saved state is restored; SaveData is subscribed either way, so a later
         // switch of the detector is saved too.
+        GameManager.instance.saveDataDele += SaveData;
         if (save == 1)
         {
             OpenTheDianChiBo();
-            GameManager.instance.saveDataDele += SaveData;
 
             if (on == 1)
             {
@@ -65,10 +65,6 @@ public class DianChiBo : MonoBehaviour
                 toggle.isOn = false;
                 OpenDianChiBo(false);
             }
-        }
-        else
-        {
-            GameManager.instance.saveDataDele += SaveData;
         }
 
     }

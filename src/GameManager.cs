@@ -155,16 +155,13 @@ public class GameManager : MonoBehaviour
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        // The ghost field is assigned by tag only below, so the start point finds the ghost by tag
-        // too.
-        startTrs.position = GameObject.FindGameObjectWithTag("Enemy").transform.position;
-
         //将场景玩家资源存到Player中
         player = GameObject.FindGameObjectWithTag("Player");
         playerControl = player.GetComponent<PlayerControl>();
 
         ghost = GameObject.FindGameObjectWithTag("Enemy");
         enemyAi = ghost.GetComponent<EnemyAI>();
+        startTrs.position = ghost.transform.position;
 
         if (StartManager.isSound)
         {
